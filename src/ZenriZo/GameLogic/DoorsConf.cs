@@ -1,0 +1,14 @@
+namespace ZenriZo.GameLogic
+{
+    public class DoorsConf
+    {
+        public int doorsCount = 2;
+
+
+        public int getToysToOpenDoor(int doorId)
+        {
+            int[] toyCloses = {26,54};
+            return toyCloses[doorId];
+        }
+    }
+}
