@@ -43,6 +43,9 @@ namespace UnityEngine
         static SceneData building;
         internal static double now;
 
+        /// <summary>How many scenes have been loaded so far.</summary>
+        public static int ScenesLoaded { get; private set; }
+
         internal static SceneData CurrentScene
         {
             get
@@ -117,6 +120,7 @@ namespace UnityEngine
                 Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
                 return;
             }
+            ScenesLoaded++;
             var scene = new SceneData { name = name, additive = additive };
             loaded.Add(scene);
             building = scene;

@@ -128,7 +128,7 @@ namespace UnityEngine
             return GetComponents<T>().Concat(transform.children.SelectMany(c => c.gameObject.GetComponentsInChildren<T>(includeInactive))).ToArray();
         }
 
-        T[] GetComponents<T>() => components.OfType<T>().ToArray();
+        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
         /// <summary>A name, or a path "a/b" whose last names must match the object and its parents.</summary>
         public static GameObject Find(string name)
@@ -194,15 +194,17 @@ namespace UnityEngine
 
         public Transform GetChild(int index) => children[index];
 
-        public void SetParent(Transform newParent)
+        public void SetParent(Transform newParent) => SetParent(newParent, true);
+
+        public void SetParent(Transform newParent, bool worldPositionStays)
         {
-            var worldPosition = position;
+            var worldPosition = worldPositionStays ? position : localPosition;
             Engine.Send(gameObject, "OnBeforeTransformParentChanged", false, null, false);
             Detach();
             parentTransform = newParent;
             if (newParent == null) gameObject.scene.roots.Add(gameObject);
             else newParent.children.Add(this);
-            position = worldPosition;
+            if (worldPositionStays) position = worldPosition;
             Engine.Send(gameObject, "OnTransformParentChanged", false, null, false);
         }
 
