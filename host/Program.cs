@@ -49,7 +49,8 @@ public static class Program
                 Engine.Press(Enum.Parse<KeyCode>(words[1]));
                 return;
             case "show":
-                if (words.Length > 1) Show(Find(words[1]), 0);
+                if (words.Length > 1 && !Find(words[1]).activeInHierarchy) Console.WriteLine(words[1] + " (inactive)");
+                else if (words.Length > 1) Show(Find(words[1]), 0);
                 else
                     for (int i = 0; i < SceneManager.sceneCount; i++)
                     {
