@@ -66,9 +66,25 @@ namespace WhackAMole
             }
 
 
+            OfferDailyBonus();
+
             int j = PlayerPrefs.GetInt("CurrentLvl");
             Debug.Log("OnGUI     " + GetBirthYear());
             Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        }
+
+        // Offers the daily bonus once a day: one more day in a row after yesterday's, else day 1.
+        void OfferDailyBonus()
+        {
+            DateTime lastCollected;
+            DateTime.TryParse(PlayerPrefs.GetString(GameConsts.PrefLastDtBonusCollectedKey), out lastCollected);
+            if (lastCollected.Date == DateTime.Now.Date)
+                return;
+            int daysInRow = 1;
+            if (lastCollected.Date == DateTime.Now.Date.AddDays(-1))
+                daysInRow = Math.Min(PlayerPrefs.GetInt(GameConsts.PrefBonusDaysInRow) + 1, DailyBonusScript.BonusCoins.Length);
+            PlayerPrefs.SetInt(GameConsts.PrefBonusDaysInRow, daysInRow);
+            PlayerPrefs.SetInt(GameConsts.PrefOpenDailyBonusKey, 1);
         }
 
         void StartAutoPlay()

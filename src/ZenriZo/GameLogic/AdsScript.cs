@@ -313,6 +313,12 @@ namespace ZenriZo.GameLogic
 
         }
 
+        // FBNativeAd sends this when its ad fails to load: the banner falls back to Google.
+        public void FailedToLoadFBBanner()
+        {
+            this.RequestGoogleBanner();
+        }
+
         #endregion
         
         #region GoogleAds
