@@ -23,12 +23,11 @@ public static class Program
         string line;
         while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
         {
-            var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            if (words.Length == 0 || words[0].StartsWith("#")) continue;
+            if (line.Trim().Length == 0 || line.Trim().StartsWith("#")) continue;
             Console.WriteLine("> " + line);
             try
             {
-                Run(words);
+                Command(line);
             }
             catch (Exception e)
             {
@@ -38,8 +37,10 @@ public static class Program
         PlayerPrefs.Save();
     }
 
-    static void Run(string[] words)
+    /// <summary>Runs one typed command, then one frame (and one more after a scene loads).</summary>
+    public static void Command(string line)
     {
+        var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         switch (words[0])
         {
             case "wait":
@@ -79,7 +80,7 @@ public static class Program
     }
 
     /// <summary>An object by "Root/Child/…" from a root of a loaded scene.</summary>
-    static GameObject Find(string path)
+    public static GameObject Find(string path)
     {
         var parts = path.Split('/', 2);
         for (int i = 0; i < SceneManager.sceneCount; i++)
