@@ -14,7 +14,7 @@ static class Game
 
     static Game() => Scenes.Register();
 
-    /// <summary>A first install with these saved values, then the scene loaded and its first frame run.</summary>
+    /// <summary>A first install with these saved values, then the scene (if any) loaded and its first frame run.</summary>
     public static void Start(string scene, params (string key, object value)[] prefs)
     {
         PlayerPrefs.DeleteAll();
@@ -26,8 +26,7 @@ static class Game
         StartLevelScreen.prevOpenToysCount = -1;
         Output = new StringWriter();
         Console.SetOut(Output);
-        Engine.Start(scene);
-        Engine.Frame();
+        if (scene != null) Load(scene);
     }
 
     /// <summary>Loads another scene in the same run, keeping what is saved.</summary>
@@ -59,6 +58,13 @@ static class Game
         for (int i = 0; i < LevelStatus.levelNumber; i++)
             status.levelsInfo.Add(new Level { status = i < completedLevels ? LevelStatus.statusComplete : i == completedLevels ? LevelStatus.statusOpen : LevelStatus.statusClose });
         new MySerialization().SaveObjToUserPref(GameConsts.PrefGameStatusKey, status);
+    }
+
+    /// <summary>Unwraps the big egg as a player does with key A, until the next egg comes up.</summary>
+    public static void Unwrap()
+    {
+        for (int i = 0; i < 7; i++) Do("key A");
+        Engine.Run(0.4f);
     }
 
     public static IEnumerable<int> Toys(int first, int count) => Enumerable.Range(first, count);

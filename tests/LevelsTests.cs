@@ -125,6 +125,37 @@ public class LevelsTests
         Assert.Equal("Main", Scene);
     }
 
+    static void Visits(int completed, int toysBefore, int toysNow, params (string, object)[] prefs)
+    {
+        Start(null, prefs);
+        SaveStatus(completed, Toys(1, toysBefore));
+        Load("Levels");
+        SaveStatus(completed, Toys(1, toysNow));
+        Load("Levels");
+        Engine.Run(4f);
+    }
+
+    static bool DoorShown(int door) => Find(Content + "Door" + door).GetComponent<Image>().enabled;
+
+    [Fact]
+    public void Doors_open_at_their_toy_threshold_and_the_rate_popup_shows_once_at_level_5_or_9()
+    {
+        Visits(4, 24, 25, ("AutoPlay", -1), ("CurrentLvl", 5));
+        Assert.True(DoorShown(1));
+        Assert.Equal("closed_door", Sprite(Content + "Door1"));
+        Assert.Equal("dark_nest", Sprite(Content + "BtnLevel5"));
+
+        Visits(4, 25, 26, ("AutoPlay", -1), ("CurrentLvl", 5), ("RateMeShown", 1));
+        Assert.False(DoorShown(1));
+        Assert.False(Active("CanvasRateMe"));
+
+        Visits(8, 53, 54, ("AutoPlay", -1), ("CurrentLvl", 9));
+        Assert.Equal("open_door", Sprite(Content + "Door1"));
+        Assert.False(DoorShown(2));
+        Assert.Equal("nest", Sprite(Content + "BtnLevel9"));
+        Assert.True(Active("CanvasRateMe"));
+    }
+
     [Fact]
     public void Job11_toy_collection_doors_open_their_collection()
     {
