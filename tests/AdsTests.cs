@@ -12,7 +12,7 @@ public class AdsTests
         finally { Environment.SetEnvironmentVariable("AUDIENCE_NETWORK_NO_FILL", null); }
     }
 
-    static void Main(params (string, object)[] prefs)
+    static void LoadMain(params (string, object)[] prefs)
     {
         Start(null, prefs);
         SaveStatus(0, new int[0]);
@@ -22,7 +22,7 @@ public class AdsTests
     [Fact]
     public void Job19_AdsScript_starts_Google_loads_Facebook_ads_and_shows_the_interstitial_before_Levels()
     {
-        Main();
+        LoadMain();
 
         var log = Output.ToString();
         Assert.Contains("google ads: initialized", log);
@@ -36,12 +36,12 @@ public class AdsTests
     [Fact]
     public void Ad_fall_backs_go_from_Facebook_to_Google_and_an_empty_id_fails()
     {
-        Main();
+        LoadMain();
         Assert.Contains("audience network: AdView request for ''\naudience network: AdView request for 'YOUR_FB_BANNER_PLACEMENT_ID_CPM'", Output.ToString());
 
         WithoutFill(() =>
         {
-            Main();
+            LoadMain();
             Do("send GameController ShowInterstitial");
             Load("Main");
             Do("send NativeAd LoadAd false");
@@ -57,11 +57,11 @@ public class AdsTests
     [Fact]
     public void Ad_requests_are_child_directed_for_a_player_under_18()
     {
-        Main(("UserBirthYearKey", DateTime.Now.Year - 10));
+        LoadMain(("UserBirthYearKey", DateTime.Now.Year - 10));
         Do("send GameController RequestGoogleBanner");
         Assert.Contains("child-directed True, extras [[is_designed_for_families, true]]", Output.ToString());
 
-        Main(("UserBirthYearKey", DateTime.Now.Year - 30));
+        LoadMain(("UserBirthYearKey", DateTime.Now.Year - 30));
         Do("send GameController RequestGoogleBanner");
         Assert.Contains("child-directed False, extras []", Output.ToString());
     }
@@ -81,7 +81,7 @@ public class AdsTests
     [Fact]
     public void Job21_FBNativeAd_fills_its_texts_shows_the_panel_and_sets_the_icon()
     {
-        Main();
+        LoadMain();
 
         Do("send NativeAd LoadAd true");
 

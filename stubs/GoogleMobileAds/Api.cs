@@ -81,7 +81,9 @@ namespace GoogleMobileAds.Api
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<EventArgs> OnAdOpening;
         public event EventHandler<EventArgs> OnAdClosed;
+#pragma warning disable CS0067 // the scripts subscribe to it; no player leaves the application here
         public event EventHandler<EventArgs> OnAdLeavingApplication;
+#pragma warning restore CS0067
 
         protected void Answer(AdRequest request)
         {
