@@ -48,7 +48,7 @@ public static class Program
                 return;
             case "key":
                 Engine.Press(Enum.Parse<KeyCode>(words[1]));
-                return;
+                break;
             case "show":
                 if (words.Length > 1 && !Find(words[1]).activeInHierarchy) Console.WriteLine(words[1] + " (inactive)");
                 else if (words.Length > 1) Show(Find(words[1]), 0);
@@ -122,7 +122,7 @@ public static class Program
         foreach (var c in o.GetComponents<Component>())
         {
             if (c is Text t) line += " \"" + t.text + "\"";
-            if (c is Image i && !i.enabled) line += " (hidden)";
+            if (c is Image i && !i.enabled) line += " (image off)";
             else if (c is Image image && image.sprite) line += " [" + image.sprite.name + "]";
             if (c is Image f && f.fillAmount < 1) line += $" fill {f.fillAmount:0.###}";
             if (c is Animation a && a.isPlaying) line += " (playing " + a.playing + ")";

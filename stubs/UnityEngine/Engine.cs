@@ -103,12 +103,8 @@ namespace UnityEngine
             while (now < end) Frame();
         }
 
-        /// <summary>Holds a key down for one frame.</summary>
-        public static void Press(KeyCode key)
-        {
-            keysDown.Add(key);
-            Frame();
-        }
+        /// <summary>Holds a key down during the next frame.</summary>
+        public static void Press(KeyCode key) => keysDown.Add(key);
 
         /// <summary>0 replaces the loaded scenes, 1 adds one, 2 removes one, at the end of the frame.</summary>
         internal static void Request(string name, int kind) => pending.Add((name, kind));
