@@ -96,7 +96,6 @@ namespace AudienceNetwork
         public string IconImageURL => "ads/" + placementId + "/icon.png";
         public string CoverImageURL => "ads/" + placementId + "/cover.png";
         public Sprite IconImage { get; private set; }
-        public Sprite CoverImage { get; private set; }
 
         public void RegisterGameObjectForImpression(GameObject gameObject, UnityEngine.UI.Button[] extraClickableButtons) { }
 
@@ -118,7 +117,6 @@ namespace AudienceNetwork
         public IEnumerator LoadCoverImage(string url)
         {
             yield return null;
-            CoverImage = new Sprite { name = url };
             Console.WriteLine("audience network: cover loaded from " + url);
         }
     }
