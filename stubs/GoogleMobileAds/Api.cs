@@ -29,7 +29,6 @@ namespace GoogleMobileAds.Api
     {
         public const string TestDeviceSimulator = "SIMULATOR";
         public readonly List<string> Keywords = new List<string>();
-        public readonly List<string> TestDevices = new List<string>();
         public readonly Dictionary<string, string> Extras = new Dictionary<string, string>();
         public bool? TagForChildDirectedTreatment;
 
@@ -37,7 +36,8 @@ namespace GoogleMobileAds.Api
         {
             readonly AdRequest request = new AdRequest();
 
-            public Builder AddTestDevice(string deviceId) { request.TestDevices.Add(deviceId); return this; }
+            /// <summary>No device is tested against: there is no ad network here.</summary>
+            public Builder AddTestDevice(string deviceId) => this;
 
             public Builder AddKeyword(string keyword) { request.Keywords.Add(keyword); return this; }
 
@@ -51,13 +51,7 @@ namespace GoogleMobileAds.Api
 
     public class AdSize
     {
-        public readonly int Width, Height;
-
-        public AdSize(int width, int height)
-        {
-            Width = width;
-            Height = height;
-        }
+        public AdSize(int width, int height) { }
 
         public static readonly AdSize SmartBanner = new AdSize(0, 0);
     }
