@@ -38,12 +38,12 @@ public class DailyBonusScript : MonoBehaviour {
 	internal GameObject soundSource;
 
 	void Start () {
-		ShowDailyBonus();
 		oSound = gameObject.AddComponent<Sound>();
 		if (GameObject.FindGameObjectWithTag(soundSourceTag))
 		{
 			soundSource = GameObject.FindGameObjectWithTag(soundSourceTag);
 		}
+		ShowDailyBonus();
 
 
 	}

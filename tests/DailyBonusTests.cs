@@ -16,6 +16,7 @@ public class DailyBonusTests
         Assert.True(Active("CanvasDailyBonus"));
         Assert.Equal("10", Text(Popup + "ImgToday/TodayBonusNum"));
         Assert.Equal("10", Text(Popup + "ImgTotal/TotalBonusNum"));
+        Assert.Contains("sound: Achievement", Output.ToString());
         Assert.Equal("Day 1", Text(Popup + "ButtonDay1/DayText"));
         Assert.Equal("bonus_coin", Sprite(Popup + "ButtonDay1/Image"));
         Assert.Equal("bonus_quote", Sprite(Popup + "ButtonDay2/Image"));
@@ -47,9 +48,12 @@ public class DailyBonusTests
 
         Do("send GameManager StartLevels");
         Assert.False(Active("CanvasDailyBonus"));
-        Start("Start", ("UserBirthYearKey", 2015), ("BonusDaysInRow", 4), ("LastDateBonusCollected", Convert.ToString(DateTime.Now.Date.AddDays(-1))));
+        Start("Start", ("UserBirthYearKey", 2015), ("BonusDaysInRow", 2), ("LastDateBonusCollected", Convert.ToString(DateTime.Now.Date.AddDays(-1))));
         Do("send GameManager StartLevels");
-        Assert.Equal("100", Text(Popup + "ImgToday/TodayBonusNum"));
+        Assert.Equal("40", Text(Popup + "ImgToday/TodayBonusNum"));
+        Do("send LevelsManager LoadStartScene", "send GameManager StartLevels");
+        Assert.False(Active("CanvasDailyBonus"));
+        Assert.Equal(3, PlayerPrefs.GetInt("BonusDaysInRow"));
     }
 
     [Fact]

@@ -76,15 +76,17 @@ namespace WhackAMole
         // Offers the daily bonus once a day: one more day in a row after yesterday's, else day 1.
         void OfferDailyBonus()
         {
-            DateTime lastCollected;
+            DateTime lastCollected, lastOffered;
             DateTime.TryParse(PlayerPrefs.GetString(GameConsts.PrefLastDtBonusCollectedKey), out lastCollected);
-            if (lastCollected.Date == DateTime.Now.Date)
+            DateTime.TryParse(PlayerPrefs.GetString(GameConsts.PrefLastDtBonusOfferedKey), out lastOffered);
+            if (lastCollected.Date == DateTime.Now.Date || lastOffered.Date == DateTime.Now.Date)
                 return;
             int daysInRow = 1;
             if (lastCollected.Date == DateTime.Now.Date.AddDays(-1))
                 daysInRow = Math.Min(PlayerPrefs.GetInt(GameConsts.PrefBonusDaysInRow) + 1, DailyBonusScript.BonusCoins.Length);
             PlayerPrefs.SetInt(GameConsts.PrefBonusDaysInRow, daysInRow);
             PlayerPrefs.SetInt(GameConsts.PrefOpenDailyBonusKey, 1);
+            PlayerPrefs.SetString(GameConsts.PrefLastDtBonusOfferedKey, Convert.ToString(DateTime.Now.Date));
         }
 
         void StartAutoPlay()

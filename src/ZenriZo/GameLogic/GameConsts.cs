@@ -45,6 +45,7 @@ namespace ZenriZo.GameLogic
     public const int NotificationIDKey = 101;
     public const string PrefOpenDailyBonusKey = "OpenDailyBonus";
     public const string PrefLastDtBonusCollectedKey = "LastDateBonusCollected";
+    public const string PrefLastDtBonusOfferedKey = "LastDateBonusOffered";
     public const string PrefBonusDaysInRow = "BonusDaysInRow";
     public const string PrefTotalBonusKey = "TotalBonus";
 
