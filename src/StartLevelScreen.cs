@@ -221,7 +221,7 @@ public class StartLevelScreen : MonoBehaviour {
 				oLevel = new Level ();
 				oLevel.starsNum = 0;
 
-				if (i == currentNumOfLevels && oGameStatus.levelsInfo [i - 2].status == LevelStatus.statusComplete)
+				if (i == currentNumOfLevels && oGameStatus.levelsInfo [i - 1].status == LevelStatus.statusComplete)
 				{
 					oLevel.status = LevelStatus.statusOpen;
 				} 
@@ -437,11 +437,6 @@ public class StartLevelScreen : MonoBehaviour {
 
 			}
 
-			if (oGameStatus.levelsInfo [i].status == LevelStatus.statusOpen || oGameStatus.levelsInfo [i].status == LevelStatus.statusComplete)
-			{
-				canvasLevels.Find ("ScrollView/Content/BtnLevel" + levelNum.ToString()).transform.GetComponent <Button> ().onClick.AddListener (() => OpenMainSurpriseScene(levelNum));
-			}
-
 			if (oGameStatus.levelsInfo[i].status == LevelStatus.statusClose || (isGroupLocked && openedToys < doorsConf.getToysToOpenDoor (point - 1)))
 			{
 				oGameStatus.levelsInfo[i].status = LevelStatus.statusClose;
@@ -450,6 +445,11 @@ public class StartLevelScreen : MonoBehaviour {
 			else if (oGameStatus.levelsInfo [i].status == LevelStatus.statusComplete)
 			{
 				canvasLevels.Find ("ScrollView/Content/BtnLevel" + levelNum.ToString()).GetComponent <Image>().sprite = Resources.Load <Sprite> ("nest_with_egg" + levelNum);
+			}
+
+			if (oGameStatus.levelsInfo [i].status == LevelStatus.statusOpen || oGameStatus.levelsInfo [i].status == LevelStatus.statusComplete)
+			{
+				canvasLevels.Find ("ScrollView/Content/BtnLevel" + levelNum.ToString()).transform.GetComponent <Button> ().onClick.AddListener (() => OpenMainSurpriseScene(levelNum));
 			}
 		}
 	} 

@@ -51,11 +51,11 @@ static class Game
 
     public static GameStatus Status => (GameStatus)new MySerialization().LoadObjFromUserPref(GameConsts.PrefGameStatusKey);
 
-    /// <summary>Saves a game status: the first levels completed, the next one open, these toys opened.</summary>
-    public static void SaveStatus(int completedLevels, IEnumerable<int> openToys)
+    /// <summary>Saves a game status of so many levels: the first ones completed, the next one open, these toys opened.</summary>
+    public static void SaveStatus(int completedLevels, IEnumerable<int> openToys, int levels = LevelStatus.levelNumber)
     {
         var status = new GameStatus { openToysIds = openToys.ToList() };
-        for (int i = 0; i < LevelStatus.levelNumber; i++)
+        for (int i = 0; i < levels; i++)
             status.levelsInfo.Add(new Level { status = i < completedLevels ? LevelStatus.statusComplete : i == completedLevels ? LevelStatus.statusOpen : LevelStatus.statusClose });
         new MySerialization().SaveObjToUserPref(GameConsts.PrefGameStatusKey, status);
     }

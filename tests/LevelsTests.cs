@@ -42,6 +42,13 @@ public class LevelsTests
         Assert.Equal("35", Text("CanvasLevels/TopBar/CoinNum"));
         Assert.Equal("8", Text("CanvasLevels/TopBar/BearNum"));
         Assert.Equal("Score: 170", Text("CanvasLevels/TopBar/Score"));
+
+        Start(null, ("AutoPlay", -1));
+        SaveStatus(7, Toys(1, 60), 8);
+        Load("Levels");
+        Assert.Equal(12, Status.levelsInfo.Count);
+        Assert.Equal("nest", Sprite(Content + "BtnLevel8"));
+        Assert.Equal("dark_nest", Sprite(Content + "BtnLevel9"));
     }
 
     [Fact]
@@ -104,6 +111,8 @@ public class LevelsTests
         SaveStatus(4, Toys(1, 25));
         Load("Levels");
         Assert.Equal("dark_nest", Sprite(Content + "BtnLevel5"));
+        Do("click " + Content + "BtnLevel5");
+        Assert.Equal("Levels", Scene);
 
         SaveStatus(4, Toys(1, 26));
         Load("Levels");
@@ -119,10 +128,12 @@ public class LevelsTests
         Engine.Run(2f);
         Assert.True(Active("CanvasRateMe"));
         Assert.Equal(1, PlayerPrefs.GetInt("RateMeShown"));
-        Load("Levels");
-        Assert.Equal("open_door", Sprite(Content + "Door1"));
+        int loads = Engine.ScenesLoaded;
         Do("click " + Content + "BtnLevel5");
         Assert.Equal("Main", Scene);
+        Assert.Equal(loads + 1, Engine.ScenesLoaded);
+        Load("Levels");
+        Assert.Equal("open_door", Sprite(Content + "Door1"));
     }
 
     static void Visits(int completed, int toysBefore, int toysNow, params (string, object)[] prefs)
