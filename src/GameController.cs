@@ -292,6 +292,7 @@ public class GameController : MonoBehaviour {
 			if (toyId == id)
 			{
 				PlayToySound();
+				SaveScoreAndCoinsToUserPref();
 				return;
 			}
 		}

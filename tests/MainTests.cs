@@ -139,6 +139,7 @@ public class MainTests
         Unwrap();
 
         Assert.Equal("Score: 10", Text("CanvasEggs/TopBar/Score"));
+        Assert.Equal(10, PlayerPrefs.GetInt("UserScore"));
         Assert.Equal("0", Text("CanvasEggs/TopBar/CoinNum"));
         Assert.Equal(8, Status.openToysIds.Count);
         Assert.DoesNotContain("sound: new_toy", Output.ToString());
