@@ -44,8 +44,8 @@ public static class Program
         switch (words[0])
         {
             case "wait":
-                Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
-                return;
+                Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture) - Engine.Step);
+                break;
             case "key":
                 Engine.Press(Enum.Parse<KeyCode>(words[1]));
                 break;
@@ -100,7 +100,7 @@ public static class Program
             var m = script.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
                 .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
             if (m == null) continue;
-            m.Invoke(script, arg == null ? null : new[] { Convert(arg, m.GetParameters()[0].ParameterType) });
+            m.Invoke(script, BindingFlags.DoNotWrapExceptions, null, arg == null ? null : new[] { Convert(arg, m.GetParameters()[0].ParameterType) }, null);
             return;
         }
         throw new ArgumentException("no public method " + method);
