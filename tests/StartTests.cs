@@ -102,10 +102,15 @@ public class StartTests
         Assert.False(Active("CanvasHowToPlay"));
         Engine.Run(3.1f);
         Assert.True(Playing("BtnPlayEggAnim"));
+
+        Start("Start", ("UserBirthYearKey", 2015));
         Do("send GameManager PauseGame");
         Assert.False(Active("GameManager"));
+        Engine.Run(0.5f);
         Do("send GameManager UnPauseGame");
         Assert.True(Active("GameManager"));
+        Engine.Run(20f);
+        Assert.Equal("Start", Scene);
     }
 
     [Fact]

@@ -170,6 +170,9 @@ namespace UnityEngine
             return new Coroutine();
         }
 
+        /// <summary>Deactivating an object stops the coroutines of its scripts and its children's; Invoke goes on.</summary>
+        internal static void StopInactiveCoroutines() => routines.RemoveAll(r => r.body != null && !r.owner.gameObject.activeInHierarchy);
+
         static void Advance(Routine r)
         {
             try
@@ -237,7 +240,6 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float time => (float)Engine.now;
         public static float deltaTime => Engine.Step;
     }
 
@@ -248,7 +250,7 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) => Engine.keysDown.Contains(key);
     }
 
-    public enum KeyCode { None, A, D, S, W, Escape }
+    public enum KeyCode { A, D, S, W, Escape }
 
     public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
 

@@ -105,6 +105,7 @@ namespace UnityEngine
         {
             activeSelf = value;
             if (value) Engine.Awaken(this);
+            else Engine.StopInactiveCoroutines();
         }
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
@@ -153,11 +154,8 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
-        public string tag => gameObject.tag;
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
 
@@ -182,7 +180,7 @@ namespace UnityEngine
             set { rotation = value; eulerAngles = Vector3.zero; }
         }
 
-        public Transform parent { get => parentTransform; set => SetParent(value); }
+        public Transform parent => parentTransform;
 
         public Vector3 position
         {
