@@ -32,13 +32,7 @@ namespace Picker
     /// <summary>Marks a source graphic whose look is drawn by its zoom copy.</summary>
     public class ZoomItemEffect : UIBehaviour
     {
-        public Graphic source, zoomGraphic;
-
-        public void Setup(Graphic graphic, Graphic zoomItemGraphic)
-        {
-            source = graphic;
-            zoomGraphic = zoomItemGraphic;
-        }
+        public void Setup(Graphic graphic, Graphic zoomItemGraphic) { }
     }
 
     /// <summary>A graphic that copies its source's colour and follows its position every frame.</summary>

@@ -39,7 +39,6 @@ namespace UnityEngine
         }
 
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
-        public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
     }
 
     public struct Quaternion
@@ -98,8 +97,6 @@ namespace UnityEngine
 
         /// <summary>The maximum is excluded.</summary>
         public static int Range(int min, int max) => random.Next(min, max);
-
-        public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
     }
 
     public static class Mathf
