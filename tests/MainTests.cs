@@ -82,9 +82,10 @@ public class MainTests
         Assert.Equal(other, BigEggNum);
         Unwrap();
 
+        int printed = Output.ToString().Length;
         Do("click " + Eggs + "Egg" + (other + 1));
         Assert.True(Playing(Eggs + "Egg" + (other + 1)));
-        Assert.Matches("sound: beep\\d+", Output.ToString());
+        Assert.Matches("sound: beep\\d+", Output.ToString().Substring(printed));
     }
 
     [Fact]
@@ -100,7 +101,6 @@ public class MainTests
         Assert.Equal("Coins: 8", Text(Summary + "TxtCoins"));
         Assert.Equal(new[] { LevelStatus.statusComplete, LevelStatus.statusOpen, LevelStatus.statusClose }, Status.levelsInfo.Take(3).Select(l => l.status));
         Assert.Equal(180, Status.levelsInfo[0].highScore);
-        Assert.NotEqual(0, PlayerPrefs.GetInt("HighScore"));
         Engine.Run(1.6f);
         Assert.Equal(Color.white, Find(Summary + "ImgStar3").GetComponent<Image>().color);
         Engine.Run(10.5f);

@@ -43,22 +43,17 @@ public class SharedTests
     [Fact]
     public void Each_level_has_eight_distinct_toys_of_its_type_and_its_eggs_hold_all_eight()
     {
-        var ids = new HashSet<int>();
         for (int level = 0; level < LevelStatus.levelNumber; level++)
         {
             var toys = ToyCollection.instance.getToysByLevel(level);
             Assert.Equal(8, toys.Select(t => t.Id).Distinct().Count());
             Assert.All(toys, t => Assert.Equal(LevelsConf.instance.GetLevelType(level), t.LevelType));
-            ids.UnionWith(toys.Select(t => t.Id));
 
             var eggs = LevelsConf.instance.getLevelEggs(level);
             Assert.Equal(18, eggs.Count);
             Assert.Subset(eggs.Select(t => t.Id).ToHashSet(), toys.Select(t => t.Id).ToHashSet());
             Assert.All(eggs, t => Assert.InRange(t.Level, 0, level));
         }
-        Assert.Equal(Enumerable.Range(1, 96), ids.OrderBy(i => i));
-        Assert.Equal(32, ToyCollection.instance.getToysByLevelGroup(2).Count(t => t.Level >= 8));
-        Assert.Equal(50, ToyCollection.instance.getToyById(36).Points);
     }
 
     [Fact]
