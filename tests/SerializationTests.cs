@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Runtime.Serialization;
 using UnityEngine;
 using Xunit;
 using ZenriZo.GameLogic;
@@ -21,5 +22,8 @@ public class SerializationTests
         Assert.Equal(new[] { LevelStatus.statusComplete, LevelStatus.statusOpen }, loaded.levelsInfo.ConvertAll(l => l.status));
         Assert.Equal(120, loaded.levelsInfo[0].highScore);
         Assert.Null(serializer.LoadObjFromUserPref("missing"));
+
+        serializer.SaveObjToUserPref("other", new List<string> { "x" });
+        Assert.Throws<SerializationException>(() => serializer.LoadObjFromUserPref("other"));
     }
 }

@@ -1,6 +1,8 @@
 using UnityEngine;
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Xml.Serialization;
 
@@ -51,8 +53,24 @@ namespace ZenriZo.GameLogic
             {
                 using (var ms = new MemoryStream(bytes))
                 {
-                    return new BinaryFormatter().Deserialize(ms);
+                    return new BinaryFormatter { Binder = new GameStatusBinder() }.Deserialize(ms);
                 }
+            }
+        }
+
+        // Saved bytes may name any type: only the game status and its parts are made from them.
+        private sealed class GameStatusBinder : SerializationBinder
+        {
+            private static readonly Type[] allowedTypes = { typeof(GameStatus), typeof(Level), typeof(Level[]), typeof(List<int>), typeof(List<Level>) };
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName);
+                if (Array.IndexOf(allowedTypes, type) < 0)
+                {
+                    throw new SerializationException("Saved data holds a type that is not the game status: " + typeName);
+                }
+                return type;
             }
         }
         #endregion Serialization
