@@ -1,15 +1,21 @@
 using System;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 using static Game;
 
 public class AdsTests
 {
-    static void WithoutFill(Action play)
+    static void WithoutFill(Action play, bool google = false)
     {
         Environment.SetEnvironmentVariable("AUDIENCE_NETWORK_NO_FILL", "1");
+        Environment.SetEnvironmentVariable("GOOGLE_ADS_NO_FILL", google ? "1" : null);
         try { play(); }
-        finally { Environment.SetEnvironmentVariable("AUDIENCE_NETWORK_NO_FILL", null); }
+        finally
+        {
+            Environment.SetEnvironmentVariable("AUDIENCE_NETWORK_NO_FILL", null);
+            Environment.SetEnvironmentVariable("GOOGLE_ADS_NO_FILL", null);
+        }
     }
 
     static void LoadMain(params (string, object)[] prefs)
@@ -37,7 +43,7 @@ public class AdsTests
     public void Ad_fall_backs_go_from_Facebook_to_Google_and_an_empty_id_fails()
     {
         LoadMain();
-        Assert.Contains("audience network: AdView request for ''\naudience network: AdView request for 'YOUR_FB_BANNER_PLACEMENT_ID_CPM'", Output.ToString());
+        Assert.Contains("audience network: AdView request for ''\naudience network: AdView '' disposed\naudience network: AdView request for 'YOUR_FB_BANNER_PLACEMENT_ID_CPM'", Output.ToString());
 
         WithoutFill(() =>
         {
@@ -50,8 +56,15 @@ public class AdsTests
         var log = Output.ToString();
         Assert.Contains("google ads: BannerView request for 'YOUR_ADMOB_BANNER_AD_UNIT_ID'", log);
         Assert.Contains("google ads: showing InterstitialAd 'YOUR_ADMOB_INTERSTITIAL_AD_UNIT_ID'", log);
-        Assert.Contains("Native ad failed to load with error: No fill\nsurprise __ created banner", log);
+        Assert.Contains("Native ad failed to load with error: No fill\ngoogle ads: BannerView 'YOUR_ADMOB_BANNER_AD_UNIT_ID' destroyed\nsurprise __ created banner", log);
         Assert.DoesNotContain("has no receiver", log);
+
+        // Offline, each waterfall ends after Facebook's fill request, the replaced banner disposed.
+        WithoutFill(() => LoadMain(), google: true);
+        log = Output.ToString();
+        Assert.Contains("AdView 'YOUR_FB_BANNER_PLACEMENT_ID_CPM' disposed\naudience network: AdView request for 'YOUR_FB_BANNER_PLACEMENT_ID_FILL'", log);
+        Assert.Single(Regex.Matches(log, "request for 'YOUR_FB_BANNER_PLACEMENT_ID_FILL'"));
+        Assert.Single(Regex.Matches(log, "request for 'YOUR_FB_INTERSTITIAL_PLACEMENT_ID_FILL'"));
     }
 
     [Fact]

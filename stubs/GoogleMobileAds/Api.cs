@@ -1,7 +1,7 @@
 /*
  * Stand-in for the Google Mobile Ads plug-in (GoogleMobileAds.Api). No ad network is reached: a
- * request for a non-empty ad unit id fills, one for an empty id fails, and the scripts' handlers
- * are raised at once. Each request it answers is printed; Show prints the ad, which the player
+ * request for a non-empty ad unit id fills, one for an empty id fails (with GOOGLE_ADS_NO_FILL=1 in
+ * the environment every request fails with "No fill"), and the scripts' handlers are raised at once. Each request it answers is printed; Show prints the ad, which the player
  * closes at once.
  */
 using System;
@@ -83,9 +83,10 @@ namespace GoogleMobileAds.Api
         {
             Console.WriteLine($"google ads: {GetType().Name} request for '{adUnitId}', keywords [{string.Join(", ", request.Keywords)}], " +
                 $"child-directed {request.TagForChildDirectedTreatment}, extras [{string.Join(", ", request.Extras)}]");
-            loaded = !string.IsNullOrEmpty(adUnitId);
+            bool noFill = Environment.GetEnvironmentVariable("GOOGLE_ADS_NO_FILL") == "1";
+            loaded = !noFill && !string.IsNullOrEmpty(adUnitId);
             if (loaded) OnAdLoaded?.Invoke(this, EventArgs.Empty);
-            else OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "Invalid ad unit id: empty" });
+            else OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = noFill ? "No fill" : "Invalid ad unit id: empty" });
         }
 
         public bool IsLoaded() => loaded;

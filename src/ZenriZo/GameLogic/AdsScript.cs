@@ -47,7 +47,7 @@ namespace ZenriZo.GameLogic
                 Log.MyLog("waterfall facebook - initial ads loading... ");
                 AudienceNetwork.AdSize size = AudienceNetwork.AdSize.BANNER_HEIGHT_50;
 
-                AudienceNetwork.AdView bannerView = new AudienceNetwork.AdView(string.Empty, size);
+                AudienceNetwork.AdView bannerView = this.adViewFacebook = new AudienceNetwork.AdView(string.Empty, size);
 
                 bannerView.Register(this.gameController.gameObject);
 
@@ -88,6 +88,11 @@ namespace ZenriZo.GameLogic
             try
             {
                 Debug.Log("waterfall facebook - Loading interstitial ad...counter = ");
+                if (this.interstitialFacebookAd)
+                {
+                    this.interstitialFacebookAd.Dispose();
+                    isRegisteredInterstitialFacebookAd = false;
+                }
                 if (optimizeCPM)
                 {
                     this.interstitialFacebookAd = new AudienceNetwork.InterstitialAd("YOUR_FB_INTERSTITIAL_PLACEMENT_ID_CPM");
@@ -130,7 +135,8 @@ namespace ZenriZo.GameLogic
                         Debug.Log("waterfall facebook Interstitial optimize to Fill ad failed to load with error: " + error);
                     }
 
-                    RequestGoogleInterstitial();
+                    if (optimizeCPM)
+                        RequestGoogleInterstitial();
                 };
                 this.interstitialFacebookAd.InterstitialAdWillLogImpression = delegate ()
                 {
@@ -225,7 +231,7 @@ namespace ZenriZo.GameLogic
 
         void OnDestroy()
         {
-            if (this.adViewFacebook && isLoadedAdViewFacebook)
+            if (this.adViewFacebook)
             {
                 this.adViewFacebook.Dispose();
             }
@@ -235,7 +241,7 @@ namespace ZenriZo.GameLogic
                 this.bannerView.Destroy();
             }
 
-            if (this.interstitialFacebookAd && isFbInterestialLoaded)
+            if (this.interstitialFacebookAd)
             {
                 this.interstitialFacebookAd.Dispose();
                 Debug.Log("waterfall facebook - InterstitialAdTest was destroyed!");
@@ -248,6 +254,11 @@ namespace ZenriZo.GameLogic
 
         private void RequestFacebookBanner(bool optimizeCPM)
         {
+            if (this.adViewFacebook)
+            {
+                this.adViewFacebook.Dispose();
+                isRegisteredAdViewFacebook = false;
+            }
             if (optimizeCPM)
             {
                 this.adViewFacebook = new AdView("YOUR_FB_BANNER_PLACEMENT_ID_CPM", AudienceNetwork.AdSize.BANNER_HEIGHT_50);
@@ -296,7 +307,8 @@ namespace ZenriZo.GameLogic
 
                 Debug.Log("waterfall facebook banner failed to load with error: " + error);
 
-                this.RequestGoogleBanner();
+                if (optimizeCPM)
+                    this.RequestGoogleBanner();
 
             };
             this.adViewFacebook.AdViewWillLogImpression = delegate ()
@@ -327,6 +339,8 @@ namespace ZenriZo.GameLogic
         {
             try
             {
+                if (this.bannerView != null)
+                    this.bannerView.Destroy();
                 this.bannerView = new BannerView("YOUR_ADMOB_BANNER_AD_UNIT_ID", GoogleMobileAds.Api.AdSize.SmartBanner, AdPosition.Bottom);
                     Debug.Log("surprise __ created banner");
                     // Called when an ad request has successfully loaded.
