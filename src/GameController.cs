@@ -99,7 +99,7 @@ public class GameController : MonoBehaviour {
         }
         else
         {
-            return true;
+            return false;
         }
     }
 

@@ -68,11 +68,18 @@ public class AdsTests
     }
 
     [Fact]
-    public void Ad_requests_are_child_directed_for_a_player_under_18()
+    public void Ad_requests_are_child_directed_for_a_player_under_18_or_of_unknown_age()
     {
         LoadMain(("UserBirthYearKey", DateTime.Now.Year - 10));
         Do("send GameController RequestGoogleBanner");
         Assert.Contains("child-directed True, extras [[is_designed_for_families, true]]", Output.ToString());
+
+        LoadMain();
+        Do("send GameController RequestGoogleBanner");
+        Assert.Contains("child-directed True", Output.ToString());
+        Start("Levels", ("AutoPlay", -1));
+        Do("send LevelsManager RequestBanner");
+        Assert.Contains("child-directed True", Output.ToString());
 
         LoadMain(("UserBirthYearKey", DateTime.Now.Year - 30));
         Do("send GameController RequestGoogleBanner");

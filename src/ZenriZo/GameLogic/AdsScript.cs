@@ -197,7 +197,7 @@ namespace ZenriZo.GameLogic
             }
             else
             {
-                return true;
+                return false;
             }
         }
 

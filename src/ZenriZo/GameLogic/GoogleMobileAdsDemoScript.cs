@@ -42,7 +42,7 @@ namespace ZenriZo.GameLogic
             }
             else
             {
-                return true;
+                return false;
             }
         }
 
