@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Xunit;
+using ZenriZo.GameLogic;
 using static Game;
 
 public class StartTests
@@ -60,7 +61,7 @@ public class StartTests
     }
 
     [Fact]
-    public void Job04_settings_popup_and_toggles_flip_the_check_and_AutoPlay()
+    public void Job04_settings_popup_and_toggles_flip_the_check_and_their_setting()
     {
         Start("Start", ("UserBirthYearKey", 2015), ("AutoPlay", 1));
 
@@ -80,7 +81,11 @@ public class StartTests
 
         Do("send GameManager toggleNotification");
         Assert.Equal("checkoff", Sprite("CanvasSettings/Settings/BtnNotification"));
-        Assert.Equal(-1, PlayerPrefs.GetInt("AutoPlay"));
+        Assert.Equal(-1, PlayerPrefs.GetInt(GameConsts.PrefNotificationKey));
+        Assert.Equal(1, PlayerPrefs.GetInt("AutoPlay"));
+        Load("Start");
+        Assert.Equal("checkoff", Sprite("CanvasSettings/Settings/BtnNotification"));
+        Assert.Equal("check", Sprite("CanvasSettings/Settings/BtnAutoPlay"));
     }
 
     [Fact]

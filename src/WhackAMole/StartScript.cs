@@ -30,9 +30,9 @@ namespace WhackAMole
             else
                 CanvasSettings.Find("Settings/BtnAutoPlay").GetComponent<Image>().sprite = Resources.Load<Sprite>("checkoff");
 
-            if (PlayerPrefs.GetInt("AutoPlay") == 0 || PlayerPrefs.GetInt("AutoPlay") == 1)
+            if (PlayerPrefs.GetInt(GameConsts.PrefNotificationKey) == 0 || PlayerPrefs.GetInt(GameConsts.PrefNotificationKey) == 1)
             {
-                PlayerPrefs.SetInt("AutoPlay", 1);
+                PlayerPrefs.SetInt(GameConsts.PrefNotificationKey, GameConsts.PrefNotificationOn);
                 CanvasSettings.Find("Settings/BtnNotification").GetComponent<Image>().sprite = Resources.Load<Sprite>("check");
             }
             else
@@ -183,13 +183,13 @@ namespace WhackAMole
             if (CanvasSettings.Find("Settings/BtnNotification").GetComponent<Image>().sprite == Resources.Load<Sprite>("check"))
             {
                 CanvasSettings.Find("Settings/BtnNotification").GetComponent<Image>().sprite = Resources.Load<Sprite>("checkoff");
-                PlayerPrefs.SetInt("AutoPlay", -1);
+                PlayerPrefs.SetInt(GameConsts.PrefNotificationKey, GameConsts.PrefNotificationOff);
                 PlayerPrefs.Save();
             }
             else
             {
                 CanvasSettings.Find("Settings/BtnNotification").GetComponent<Image>().sprite = Resources.Load<Sprite>("check");
-                PlayerPrefs.SetInt("AutoPlay", 1);
+                PlayerPrefs.SetInt(GameConsts.PrefNotificationKey, GameConsts.PrefNotificationOn);
                 PlayerPrefs.Save();
             }
         }

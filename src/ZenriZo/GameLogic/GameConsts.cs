@@ -41,7 +41,7 @@ namespace ZenriZo.GameLogic
     public const string PrefSoundKey = "SoundOn";
     public const string PrefAutoPlayKey = "AutoPlay";
     public const string PrefHighScoreKey = "HighScore";
-    public const string PrefNotificationKey = "AutoPlay";
+    public const string PrefNotificationKey = "Notification";
     public const int NotificationIDKey = 101;
     public const string PrefOpenDailyBonusKey = "OpenDailyBonus";
     public const string PrefLastDtBonusCollectedKey = "LastDateBonusCollected";
