@@ -386,7 +386,6 @@ public class GameController : MonoBehaviour {
 						oGameStatus.levelsInfo[i + 1].status = LevelStatus.statusOpen;
 						
 				}
-				count = count + oGameStatus.levelsInfo[i].highScore;
 				
 			}
 			

@@ -101,6 +101,7 @@ public class MainTests
         Assert.Equal("Coins: 8", Text(Summary + "TxtCoins"));
         Assert.Equal(new[] { LevelStatus.statusComplete, LevelStatus.statusOpen, LevelStatus.statusClose }, Status.levelsInfo.Take(3).Select(l => l.status));
         Assert.Equal(180, Status.levelsInfo[0].highScore);
+        Assert.Equal(180, PlayerPrefs.GetInt("HighScore"));
         Engine.Run(1.6f);
         Assert.Equal(Color.white, Find(Summary + "ImgStar3").GetComponent<Image>().color);
         Engine.Run(10.5f);
