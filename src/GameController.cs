@@ -305,8 +305,8 @@ public class GameController : MonoBehaviour {
 		
 		oMySerialization.SaveObjToUserPref("UserGameStat", oGameStatus);
 		PlayAudioClipSound(soundNewToy);
-		float width = bigEgg.GetComponent<RectTransform>().position.x;
-		float height = bigEgg.GetComponent<RectTransform>().position.y;
+		float width = bigEgg.GetComponent<RectTransform>().rect.width;
+		float height = bigEgg.GetComponent<RectTransform>().rect.height;
 
 		Vector3 position = new Vector3((bigEgg.position.x+width/2),(bigEgg.position.y+height/3), bigEgg.position.z);
         ShowBonnusEffect(hitTargetBonus/10, position);

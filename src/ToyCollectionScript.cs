@@ -224,7 +224,7 @@ public class ToyCollectionScript : MonoBehaviour {
         playToy.Find("Play/Toy").transform.GetComponent<Button>().onClick.RemoveAllListeners();
         playToy.Find("Play/Toy").transform.GetComponent<Button>().onClick.AddListener(() => PlayRandomToyAnimation()); 
         playToy.Find("Play/Toy").GetComponent<Transform>().localScale = new Vector3(1f,1f, 1f);
-        playToy.Find("Play/Toy").GetComponent<Transform>().localRotation = new Quaternion(0f, 0f, 0f, 0f);
+        playToy.Find("Play/Toy").GetComponent<Transform>().localRotation = Quaternion.identity;
     }
 
 

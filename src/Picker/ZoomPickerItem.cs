@@ -113,7 +113,9 @@ namespace Picker {
 			/// </summary>
 			public void Destroy () {
 				Util.DestroyObject (zoomItemEffect);
-				Util.DestroyObject (graphic.gameObject);
+				if (graphic != null) {
+					Util.DestroyObject (graphic.gameObject);
+				}
 			}
 		}
 

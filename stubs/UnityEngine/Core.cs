@@ -1,5 +1,5 @@
 /*
- * Stand-in for Unity's small value types and static helpers: Vector2, Vector3, Quaternion, Color,
+ * Stand-in for Unity's small value types and static helpers: Vector2, Vector3, Quaternion, Rect, Color,
  * Debug (standard output), Screen, SleepTimeout, Random, Mathf, and the attributes the scripts use.
  */
 using System;
@@ -54,6 +54,11 @@ namespace UnityEngine
         }
 
         public static Quaternion identity => new Quaternion(0, 0, 0, 1);
+    }
+
+    public struct Rect
+    {
+        public float width, height;
     }
 
     public struct Color

@@ -227,7 +227,11 @@ namespace UnityEngine
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
     }
 
-    public class RectTransform : Transform { }
+    public class RectTransform : Transform
+    {
+        /// <summary>No size: there is no layout here.</summary>
+        public Rect rect => default;
+    }
 
     public class Behaviour : Component
     {
