@@ -342,7 +342,7 @@ public class GameController : MonoBehaviour {
             AudioClip gotSound = new AudioClip();
             gotSound = (AudioClip)Resources.Load("Music/beep3", typeof(AudioClip));
             PlayAudioClipSound(gotSound);
-            Transform effect_coin = (Transform)Instantiate(bonusEffect, _position, Quaternion.identity);
+            Transform effect_coin = Instantiate(bonusEffect, _position, Quaternion.identity);
 
             effect_coin.Find("Text").GetComponent<Transform>().position = _position + new Vector3(-200, 20, 0);
             effect_coin.Find("Text").GetComponent<Text>().text = "+" + _hitTargetBonus.ToString();

@@ -76,7 +76,7 @@ public class ToyCollectionScript : MonoBehaviour {
     {
         if (Input.GetKeyDown(KeyCode.Escape))
         {           
-            if (PlayerPrefs.GetString("LastLoadedSceneKey").ToString() != string.Empty)
+            if (PlayerPrefs.GetString("LastLoadedSceneKey") != string.Empty)
             {
                 SceneManager.LoadScene(PlayerPrefs.GetString("LastLoadedSceneKey"));
             }

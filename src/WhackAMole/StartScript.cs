@@ -70,7 +70,7 @@ namespace WhackAMole
 
             int j = PlayerPrefs.GetInt("CurrentLvl");
             Debug.Log("OnGUI     " + GetBirthYear());
-            Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+            Screen.sleepTimeout = SleepTimeout.NeverSleep;
         }
 
         // Offers the daily bonus once a day: one more day in a row after yesterday's, else day 1.
@@ -227,7 +227,7 @@ namespace WhackAMole
             Text[] selectedObjText = selectedObj.GetComponentsInChildren<Text>();
             if (selectedObjText.Length > 1)
             {
-                age = Int32.Parse(selectedObjText[1].text.ToString());
+                age = Int32.Parse(selectedObjText[1].text);
             }
             PlayerPrefs.SetInt("UserBirthYearKey", DateTime.Now.Year - age);
             Debug.Log("UserBirthYearKey     " + GetBirthYear());
