@@ -234,10 +234,8 @@ gameController.SendMessage("OpenRandomSmallEgg");
 		return "BigEggAnim";
 	}
 	private AudioClip GetAudioClipByName(string name){
-		AudioClip clip   = new AudioClip();
-
 		// Loads from Resources/Music/<name>; the result is null when no such clip exists.
-		clip = (AudioClip)Resources.Load("Music/"+name, typeof(AudioClip)); 
+		AudioClip clip = (AudioClip)Resources.Load("Music/"+name, typeof(AudioClip)); 
 
 		return clip;
 	}

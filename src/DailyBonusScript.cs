@@ -55,9 +55,8 @@ public class DailyBonusScript : MonoBehaviour {
 	void ShowDailyBonus()
 	{
 		if (PlayerPrefs.GetInt ("OpenDailyBonus") == 1)
-		{AudioClip clip   = new AudioClip();
-
-			clip = (AudioClip)Resources.Load("Music/Achievement", typeof(AudioClip)); 
+		{
+			AudioClip clip = (AudioClip)Resources.Load("Music/Achievement", typeof(AudioClip)); 
 			PlayAudioClipSound(clip);
 			
 			totalbonus = PlayerPrefs.GetInt("TotalBonus", 0);
@@ -147,9 +146,7 @@ public class DailyBonusScript : MonoBehaviour {
 	public void collectClicked()
 	{
 
-		AudioClip clip   = new AudioClip();
-
-		clip = (AudioClip)Resources.Load("Music/DailyBonus", typeof(AudioClip)); 
+		AudioClip clip = (AudioClip)Resources.Load("Music/DailyBonus", typeof(AudioClip)); 
 		PlayAudioClipSound(clip);
 		
 		

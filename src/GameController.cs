@@ -252,15 +252,13 @@ public class GameController : MonoBehaviour {
     AudioClip getRandomToyAudioClip()
 	{
 		int rand = UnityEngine.Random.Range(1, 5);
-		AudioClip gotSound = new AudioClip();
-		gotSound = (AudioClip)Resources.Load("Music/toy_sound_"+rand, typeof(AudioClip));
+		AudioClip gotSound = (AudioClip)Resources.Load("Music/toy_sound_"+rand, typeof(AudioClip));
 		return gotSound;
 	}
 
 	AudioClip getSmallToyAudioClip(){
 		int rand = UnityEngine.Random.Range ( 1 , 11);
-		AudioClip gotSound = new AudioClip();
-		gotSound = (AudioClip)Resources.Load("Music/beep"+rand, typeof(AudioClip));
+		AudioClip gotSound = (AudioClip)Resources.Load("Music/beep"+rand, typeof(AudioClip));
 		return gotSound;
 	}
 	bool AllEggsOpened()
@@ -339,8 +337,7 @@ public class GameController : MonoBehaviour {
 	void ShowBonnusEffect(int _hitTargetBonus, Vector3 _position)
 	{
 		if(bonusEffect && bonusEffectCoin) {
-            AudioClip gotSound = new AudioClip();
-            gotSound = (AudioClip)Resources.Load("Music/beep3", typeof(AudioClip));
+            AudioClip gotSound = (AudioClip)Resources.Load("Music/beep3", typeof(AudioClip));
             PlayAudioClipSound(gotSound);
             Transform effect_coin = Instantiate(bonusEffect, _position, Quaternion.identity);
 
@@ -358,9 +355,7 @@ public class GameController : MonoBehaviour {
 			oMySerialization = gameObject.AddComponent<MySerialization>();
 		
 		
-		object o = oMySerialization.LoadObjFromUserPref("UserGameStat");
-       
-		oGameStatus = o as GameStatus;
+		oGameStatus = oMySerialization.LoadObjFromUserPref("UserGameStat") as GameStatus;
 	}
 	
 	void SaveLevelStateToUserPrefs()
@@ -455,8 +450,7 @@ public class GameController : MonoBehaviour {
 			if (i < 4) 
 			{
 				yield return new WaitForSeconds(delay);
-				AudioClip myClip = new AudioClip ();
-				myClip = (AudioClip)Resources.Load("Music/PopStar", typeof(AudioClip));
+				AudioClip myClip = (AudioClip)Resources.Load("Music/PopStar", typeof(AudioClip));
 				PlayAudioClipSound (myClip);
 				canvasLevelSummary.Find("GameOver/LevelCompleteImg/ImgStar" + i).gameObject.GetComponent<Image>().color = Color.white;
 				canvasLevelSummary.Find("GameOver/LevelCompleteImg/ImgStar" + i).gameObject.GetComponent<Animation>().Play("Star");
@@ -464,8 +458,7 @@ public class GameController : MonoBehaviour {
 			else
 			{
 				yield return new WaitForSeconds(delay);
-				AudioClip myClip = new AudioClip ();
-				myClip = (AudioClip)Resources.Load("Music/LevelSummary", typeof(AudioClip));
+				AudioClip myClip = (AudioClip)Resources.Load("Music/LevelSummary", typeof(AudioClip));
 				PlayAudioClipSound (myClip);
 			}
 

@@ -348,8 +348,7 @@ public class StartLevelScreen : MonoBehaviour {
 	IEnumerator timer(float delay, int i) {
 		yield return new WaitForSeconds(delay); 
 		
-		AudioClip myClip = new AudioClip();
-		myClip = (AudioClip)Resources.Load("Music/OpenDoorSound",typeof(AudioClip));
+		AudioClip myClip = (AudioClip)Resources.Load("Music/OpenDoorSound",typeof(AudioClip));
 		PlayAudioClipSound(myClip);
 
 		canvasLevels.Find("ScrollView/Content/Door" + (i + 1).ToString() + "/Open1").gameObject.SetActive(true);

@@ -105,9 +105,7 @@ public class ToyCollectionScript : MonoBehaviour {
         {
             oMySerialization = gameObject.AddComponent<MySerialization>();
         }
-        object list = oMySerialization.LoadObjFromUserPref("UserGameStat");
-       
-            oGameStatus = list as GameStatus;
+        oGameStatus = oMySerialization.LoadObjFromUserPref("UserGameStat") as GameStatus;
 
     }
 
@@ -245,8 +243,7 @@ public class ToyCollectionScript : MonoBehaviour {
     AudioClip getRandomToyAudioClip()
     {
         int rndToy = UnityEngine.Random.Range(1, 5);
-        AudioClip soundClip = new AudioClip();
-        soundClip = (AudioClip)Resources.Load("Music/toy_sound_" + rndToy, typeof(AudioClip));
+        AudioClip soundClip = (AudioClip)Resources.Load("Music/toy_sound_" + rndToy, typeof(AudioClip));
         return soundClip;
     }
 
@@ -313,8 +310,7 @@ public class ToyCollectionScript : MonoBehaviour {
 
     void BuyToy(int toyid, Transform _objShelfToyImage, string levelType)
     {
-        AudioClip soundClip = new AudioClip();
-        soundClip = (AudioClip)Resources.Load("Music/BuyNewToy", typeof(AudioClip));
+        AudioClip soundClip = (AudioClip)Resources.Load("Music/BuyNewToy", typeof(AudioClip));
         PlayAudioClipSound(soundClip);
          buyToy.Find("Buy/BuyImg/Select").gameObject.SetActive(false);
          buyToy.gameObject.SetActive(false);

@@ -68,7 +68,6 @@ namespace WhackAMole
 
             OfferDailyBonus();
 
-            int j = PlayerPrefs.GetInt("CurrentLvl");
             Debug.Log("OnGUI     " + GetBirthYear());
             Screen.sleepTimeout = SleepTimeout.NeverSleep;
         }

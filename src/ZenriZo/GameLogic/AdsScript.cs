@@ -51,7 +51,6 @@ namespace ZenriZo.GameLogic
 
                 bannerView.Register(this.gameController.gameObject);
 
-                double height = AudienceNetwork.Utility.AdUtility.convert(Screen.height);
                 bannerView.AdViewDidLoad = delegate ()
                 {
                     Log.MyLog("waterfall facebook - initial ads AdViewDidLoad ... ");
