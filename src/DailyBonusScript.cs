@@ -125,7 +125,7 @@ public class DailyBonusScript : MonoBehaviour {
 			
 			
 			(canvasDailyBonus.Find("Panel/PopupImg/ButtonDay"+num)).gameObject.GetComponent<Button>().onClick.AddListener(() => {collectClicked();});
-			if (PlayerPrefs.GetInt("AutoPlay") == 1)
+			if (PlayerPrefs.GetInt("AutoPlay") == GameConsts.PrefAutoPlayOn)
 			{
 				playtimer();
 			}

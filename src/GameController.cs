@@ -245,7 +245,7 @@ public class GameController : MonoBehaviour {
 	void OpenedNewToyIncreaseProgress(int increaseNum)
 	{
 
-        Loadprogres.Find(string.Empty).GetComponent<Image>().fillAmount += increaseNum / 8f;
+        Loadprogres.Find(string.Empty).GetComponent<Image>().fillAmount += increaseNum / (float)ToyCollection.toysPerLevel;
 
     }
 
@@ -416,7 +416,7 @@ public class GameController : MonoBehaviour {
 
                 SaveLevelStateToUserPrefs();
                 playTimer();
-                if (PlayerPrefs.GetInt("AutoPlay") == 1)
+                if (PlayerPrefs.GetInt("AutoPlay") == GameConsts.PrefAutoPlayOn)
                 {
                     autoPLay();
                 }

@@ -112,7 +112,7 @@ public class StartLevelScreen : MonoBehaviour {
 		}
 
         if (OpenNextLevel && currentLvl == nextLvlToOpen && PlayerPrefs.GetInt("OpenDailyBonus") == 0 &&
-            PlayerPrefs.GetInt("AutoPlay") == 1 && oGameStatus.levelsInfo[nextLvlToOpen - 1].status == LevelStatus.statusOpen)
+            PlayerPrefs.GetInt("AutoPlay") == GameConsts.PrefAutoPlayOn && oGameStatus.levelsInfo[nextLvlToOpen - 1].status == LevelStatus.statusOpen)
         {			
 			OpenLevelScene();
 		}

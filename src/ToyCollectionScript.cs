@@ -141,7 +141,7 @@ public class ToyCollectionScript : MonoBehaviour {
             //image details for toy colloection with image field         
             int collNum = 1;
             foreach (Toy toy in toysByLevel){//load yellow toys collection
-                if(collNum>8){
+                if(collNum>ToyCollection.toysPerLevel){
                     break;
                 }
                  
@@ -183,7 +183,7 @@ public class ToyCollectionScript : MonoBehaviour {
                     collNum++;
 
             }
-            if (collNum<9)
+            if (collNum<=ToyCollection.toysPerLevel)
             {
                 
                     do
@@ -194,7 +194,7 @@ public class ToyCollectionScript : MonoBehaviour {
                         objShelfToyImage.GetComponent<Image>().SetNativeSize();
                         objShelfToyImage.transform.localScale = new Vector3(1f, 1f, 1f);
                         collNum++;
-                    } while (collNum<9);
+                    } while (collNum<=ToyCollection.toysPerLevel);
                 
             }
            

@@ -26,11 +26,11 @@ namespace WhackAMole
         void Start()
         {
             if (PlayerPrefs.GetInt("AutoPlay") == 0)
-                PlayerPrefs.SetInt("AutoPlay", 1);
+                PlayerPrefs.SetInt("AutoPlay", GameConsts.PrefAutoPlayOn);
             else
                 CanvasSettings.Find("Settings/BtnAutoPlay").GetComponent<Image>().sprite = Resources.Load<Sprite>("checkoff");
 
-            if (PlayerPrefs.GetInt(GameConsts.PrefNotificationKey) == 0 || PlayerPrefs.GetInt(GameConsts.PrefNotificationKey) == 1)
+            if (PlayerPrefs.GetInt(GameConsts.PrefNotificationKey) == 0 || PlayerPrefs.GetInt(GameConsts.PrefNotificationKey) == GameConsts.PrefNotificationOn)
             {
                 PlayerPrefs.SetInt(GameConsts.PrefNotificationKey, GameConsts.PrefNotificationOn);
                 CanvasSettings.Find("Settings/BtnNotification").GetComponent<Image>().sprite = Resources.Load<Sprite>("check");
@@ -90,7 +90,7 @@ namespace WhackAMole
 
         void StartAutoPlay()
         {
-            if (PlayerPrefs.GetInt("AutoPlay") == 1)
+            if (PlayerPrefs.GetInt("AutoPlay") == GameConsts.PrefAutoPlayOn)
             {
                 CanvasSettings.Find("Settings/BtnAutoPlay").GetComponent<Image>().sprite = Resources.Load<Sprite>("check");
                 playTimer();
@@ -106,7 +106,7 @@ namespace WhackAMole
             BtnPlayEggAnim.GetComponent<Animation>().Play("StartPlay");
             yield return new WaitForSeconds(d2);
             BtnPlayEggAnim.GetComponent<Animation>().Play("StartPlay");
-            if (PlayerPrefs.GetInt("AutoPlay") == 1)
+            if (PlayerPrefs.GetInt("AutoPlay") == GameConsts.PrefAutoPlayOn)
             {
                 startCountAnim(countNum);
             }
@@ -166,13 +166,13 @@ namespace WhackAMole
             if (CanvasSettings.Find("Settings/BtnAutoPlay").GetComponent<Image>().sprite == Resources.Load<Sprite>("check"))
             {
                 CanvasSettings.Find("Settings/BtnAutoPlay").GetComponent<Image>().sprite = Resources.Load<Sprite>("checkoff");
-                PlayerPrefs.SetInt("AutoPlay", -1);
+                PlayerPrefs.SetInt("AutoPlay", GameConsts.PrefAutoPlayOff);
                 PlayerPrefs.Save();
             }
             else
             {
                 CanvasSettings.Find("Settings/BtnAutoPlay").GetComponent<Image>().sprite = Resources.Load<Sprite>("check");
-                PlayerPrefs.SetInt("AutoPlay", 1);
+                PlayerPrefs.SetInt("AutoPlay", GameConsts.PrefAutoPlayOn);
                 PlayerPrefs.Save();
             }
         }
