@@ -159,14 +159,15 @@ BigToSmall();
 }
 
 public void BigToSmall(){
-StartCoroutine(time(0.1f, 0.2f));
+StartCoroutine(BigToSmallAnim(0.1f, 0.2f));
 }
 
 /// <summary>
-/// With smallOpenEggNum 1 the clip played is "BigEggToSmall2". After d2 seconds ToyOpened is sent,
-/// and after a further d1 seconds the egg is reset and the next small egg is requested.
+/// With smallOpenEggNum 1 the clip played is "BigEggToSmall2". After toyOpenedDelay seconds
+/// ToyOpened is sent, and after a further nextEggDelay seconds the egg is reset and the next small
+/// egg is requested.
 /// </summary>
-IEnumerator time(float d1, float d2){
+IEnumerator BigToSmallAnim(float nextEggDelay, float toyOpenedDelay){
 if (bigEggAnimationObj.GetComponent<Animation>().isPlaying) {
 
 			bigEggAnimationObj.GetComponent<Animation>().Stop();
@@ -174,10 +175,10 @@ if (bigEggAnimationObj.GetComponent<Animation>().isPlaying) {
 			bigEggAnimationObj.GetComponent<Transform>().localScale = new Vector3(0.9f,0.9f,0.9f);
 		}
 bigEggAnimationObj.GetComponent<Animation>().Play( "BigEggToSmall" + (smallOpenEggNum + 1));
-		yield return new WaitForSeconds(d2);
+		yield return new WaitForSeconds(toyOpenedDelay);
             // Code to execute after the delay
             gameController.SendMessage("ToyOpened",toy.Id);
-		yield return new WaitForSeconds(d1);
+		yield return new WaitForSeconds(nextEggDelay);
 		
 ResetBiggEggPosition();
 

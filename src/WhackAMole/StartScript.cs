@@ -98,13 +98,13 @@ namespace WhackAMole
 
         }
 
-        IEnumerator time1(float d1, float d2, int countNum)
+        IEnumerator PlayEggAnimThenCount(float firstDelay, float delay, int countNum)
         {
-            yield return new WaitForSeconds(d1);
+            yield return new WaitForSeconds(firstDelay);
             BtnPlayEggAnim.GetComponent<Animation>().Play("StartPlay");
-            yield return new WaitForSeconds(d2);
+            yield return new WaitForSeconds(delay);
             BtnPlayEggAnim.GetComponent<Animation>().Play("StartPlay");
-            yield return new WaitForSeconds(d2);
+            yield return new WaitForSeconds(delay);
             BtnPlayEggAnim.GetComponent<Animation>().Play("StartPlay");
             if (PlayerPrefs.GetInt("AutoPlay") == GameConsts.PrefAutoPlayOn)
             {
@@ -113,16 +113,16 @@ namespace WhackAMole
 
 
         }
-        IEnumerator time2(float d3, int num)
+        IEnumerator ShowCountNum(float delay, int num)
         {
 
-            yield return new WaitForSeconds(d3);
+            yield return new WaitForSeconds(delay);
             Debug.Log("time2");
             GameObject.Find("BtnPlay/Text").gameObject.GetComponent<Text>().text = num.ToString();
         }
 
         //Start LOAD GAME Scene
-        IEnumerator LoadMainScene(float delay)         //Delay before start
+        IEnumerator LoadLevelsScene(float delay)         //Delay before start
         {
             yield return new WaitForSeconds(delay);
             SceneManager.LoadScene("Levels");
@@ -130,7 +130,7 @@ namespace WhackAMole
 
         public void playTimer()
         {
-            StartCoroutine(time1(3f, 5f, 3));
+            StartCoroutine(PlayEggAnimThenCount(3f, 5f, 3));
         }
 
         public void startCountAnim(int countNum)
@@ -141,11 +141,11 @@ namespace WhackAMole
             {
                 if (i == 0)
                 {
-                    StartCoroutine(LoadMainScene(time));
+                    StartCoroutine(LoadLevelsScene(time));
                 }
                 else
                 {
-                    StartCoroutine(time2(time, i));
+                    StartCoroutine(ShowCountNum(time, i));
                     time++;
                 }
 
