@@ -424,19 +424,19 @@ public class StartLevelScreen : MonoBehaviour {
 		{
 			int levelNum = i + 1;
 
-			int point = i / 4;
-			bool isGroupLocked = (i) % 4 == 0 && point > 0;
+			int levelGroup = i / 4;
+			bool isGroupLocked = (i) % 4 == 0 && levelGroup > 0;
 
 			if (i % 4 == 3)
 			{				
-				int numOpenInGroup = getOpenEggsPerLevelGroup(point);
-				canvasLevels.Find ("ScrollView/Content/Toydoor" + (point + 1) + "/Progres/Green").GetComponent <Image> ().fillAmount = numOpenInGroup / 32.0f;
-				canvasLevels.Find ("ScrollView/Content/Toydoor" + (point + 1) + "/Progres/Opened").GetComponent <Text> ().text = numOpenInGroup.ToString ();
+				int numOpenInGroup = getOpenEggsPerLevelGroup(levelGroup);
+				canvasLevels.Find ("ScrollView/Content/Toydoor" + (levelGroup + 1) + "/Progres/Green").GetComponent <Image> ().fillAmount = numOpenInGroup / 32.0f;
+				canvasLevels.Find ("ScrollView/Content/Toydoor" + (levelGroup + 1) + "/Progres/Opened").GetComponent <Text> ().text = numOpenInGroup.ToString ();
 
 
 			}
 
-			if (oGameStatus.levelsInfo[i].status == LevelStatus.statusClose || (isGroupLocked && openedToys < doorsConf.getToysToOpenDoor (point - 1)))
+			if (oGameStatus.levelsInfo[i].status == LevelStatus.statusClose || (isGroupLocked && openedToys < doorsConf.getToysToOpenDoor (levelGroup - 1)))
 			{
 				oGameStatus.levelsInfo[i].status = LevelStatus.statusClose;
 				canvasLevels.Find ("ScrollView/Content/BtnLevel" + levelNum.ToString()).GetComponent <Image> ().sprite = Resources.Load <Sprite> ("dark_nest");

@@ -47,29 +47,29 @@ namespace ZenriZo.GameLogic
                 Log.MyLog("waterfall facebook - initial ads loading... ");
                 AudienceNetwork.AdSize size = AudienceNetwork.AdSize.BANNER_HEIGHT_50;
 
-                AudienceNetwork.AdView bannerView = this.adViewFacebook = new AudienceNetwork.AdView(string.Empty, size);
+                AudienceNetwork.AdView adView = this.adViewFacebook = new AudienceNetwork.AdView(string.Empty, size);
 
-                bannerView.Register(this.gameController.gameObject);
+                adView.Register(this.gameController.gameObject);
 
-                bannerView.AdViewDidLoad = delegate ()
+                adView.AdViewDidLoad = delegate ()
                 {
                     Log.MyLog("waterfall facebook - initial ads AdViewDidLoad ... ");
                 };
-                bannerView.AdViewDidFailWithError = delegate (string error)
+                adView.AdViewDidFailWithError = delegate (string error)
                 {
                     Log.MyLog("waterfall facebook - initial ads AdViewDidFailWithError ... " + error);
                     this.RequestFacebookBanner(true);
                 };
-                bannerView.AdViewWillLogImpression = delegate ()
+                adView.AdViewWillLogImpression = delegate ()
                 {
                     Log.MyLog("waterfall facebook - initial ads AdViewWillLogImpression... ");
                 };
-                bannerView.AdViewDidClick = delegate ()
+                adView.AdViewDidClick = delegate ()
                 {
                     Log.MyLog("waterfall facebook - initial ads AdViewDidClick... ");
                 };
 
-                bannerView.LoadAd();
+                adView.LoadAd();
             }
             catch (System.Exception e)
             {

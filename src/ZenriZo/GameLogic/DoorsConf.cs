@@ -7,8 +7,8 @@ namespace ZenriZo.GameLogic
 
         public int getToysToOpenDoor(int doorId)
         {
-            int[] toyCloses = {26,54};
-            return toyCloses[doorId];
+            int[] toysToOpenDoor = {26,54};
+            return toysToOpenDoor[doorId];
         }
     }
 }
