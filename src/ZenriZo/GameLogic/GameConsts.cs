@@ -67,11 +67,11 @@ namespace ZenriZo.GameLogic
     public const string PreSlowMoleTotalKey = "SlowMoleTotal";
     public const string PreFastMoleTotalKey = "FastMoleTotal";
     /// <summary>
-    /// Stored spellings such as achievment and gacme must stay exactly as they are, or existing
+    /// Stored spellings such as achievment must stay exactly as they are, or existing
     /// saved data can no longer be read.
     /// </summary>
     public const string PreachievmentCountKey = "achievmentCount";
-    public const string PregacmeCounterKey = "gameCounter";
+    public const string PreGameCounterKey = "gameCounter";
     public const string PrefRateKey = "RateMeShown";
 
     /// <summary>
